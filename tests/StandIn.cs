@@ -3,6 +3,10 @@ using System.Net.Sockets;
 using System.ServiceModel;
 using KNmPrsruBD;
 using KNmPrsruWCF;
+using Xunit;
+
+// Mono's configuration system, which every ServiceHost and channel reads, is not thread-safe.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace KNmPrsruBD.Tests
 {
