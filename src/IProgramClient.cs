@@ -17,7 +17,8 @@ namespace KNmPrsruBD
         void Set_Appserver(string valueA, string valueB);
 
         /// <summary>
-        /// Returns 1 when the service rejects the login; the error text comes back in p_txtError.
+        /// Returns 1 when the service rejects the login or cannot be reached; the error text comes
+        /// back in p_txtError.
         /// </summary>
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 

@@ -60,14 +60,11 @@ namespace KNmPrsruBD
             }
             catch (TimeoutException te)
             {
+                // The server may already have applied the delta, so it is not sent again; the
+                // channel is rebuilt for the next call and the caller receives the inactivity message.
                 InicializaServer();
 
-                object vObj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                if (vObj == null)
-                    return DBNull.Value;
-                else
-                    return vObj;
+                throw new COMException(te.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -301,12 +298,15 @@ namespace KNmPrsruBD
 
         /// <summary>
         /// The arguments are kept so InicializaServer can rebuild the same channel; the old channel
-        /// is replaced without being closed.
+        /// is aborted before it is replaced.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+
+            if (com != null)
+                ((IClientChannel)com).Abort();
 
             com = new KactusDiscovery.ServiceWrapper<IKNmPrsruWCF>(valueA, valueB).Channel;
         }
@@ -366,14 +366,14 @@ namespace KNmPrsruBD
                 p_data_out = 0;
                 p_txtError = ce.Message;
 
-                return 0;
+                return 1;
             }
             catch (TimeoutException te)
             {
                 p_data_out = 0;
                 p_txtError = te.Message;
 
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
@@ -592,20 +592,13 @@ namespace KNmPrsruBD
 
                 return iValor1;
             }
-            catch (TimeoutException)
+            catch (TimeoutException te)
             {
+                // The server may already have run the command, so it is not sent again; the
+                // channel is rebuilt for the next call and the caller receives the inactivity message.
                 InicializaServer();
 
-                object[] arrServ2, arrPut2;
-                int iValor2;
-
-                arrServ2 = (object[])pDataIN;
-
-                iValor2 = com.EjecutarSQL(arrServ2, out arrPut2, out pStError);
-
-                pDataOUT = arrPut2;
-
-                return iValor2;
+                throw new COMException(te.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {

@@ -18,17 +18,30 @@ namespace KNmPrsruBD.Tests
                 int count;
                 object ownerData = null;
                 object parameters = DBNull.Value;
+
+                standIn.Restart();
+                Assert.Equal("SELECT 1|", client.AS_GetRecords("P", -1, out count, 0, "SELECT 1", ref parameters, ref ownerData));
+            }
+        }
+
+        [Fact]
+        public void Timeout_UpdatesAndSqlAreNotSentAgainButChannelIsRebuilt()
+        {
+            using (StandIn standIn = new StandIn())
+            using (KNmPrsru client = standIn.Login("ana"))
+            {
+                int count;
+                object ownerData = null;
                 object dataOut;
                 string error;
 
                 standIn.Restart();
-                Assert.Equal("SELECT 1|", client.AS_GetRecords("P", -1, out count, 0, "SELECT 1", ref parameters, ref ownerData));
-
-                standIn.Restart();
+                Assert.Contains("El tiempo de inactividad ha sido superado", Assert.Throws<COMException>(() => client.AS_ApplyUpdates("P", "delta", 0, out count, ref ownerData)).Message);
                 Assert.Equal(DBNull.Value, client.AS_ApplyUpdates("P", "delta", 0, out count, ref ownerData));
 
                 standIn.Restart();
-                Assert.Equal(1, client.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+                Assert.Contains("El tiempo de inactividad ha sido superado", Assert.Throws<COMException>(() => client.EjecutarSQL(new object[] { "INSERT" }, out dataOut, out error)).Message);
+                Assert.Equal(1, client.EjecutarSQL(new object[] { "INSERT" }, out dataOut, out error));
             }
         }
 
