@@ -44,7 +44,7 @@ namespace KNmPrsruBD
             {
                 throw new COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 // After a dropped connection the channel is rebuilt and the login replayed, then
                 // the update is sent once more; if the retry fails too, the exception reaches COM
@@ -110,7 +110,7 @@ namespace KNmPrsruBD
             {
                 throw new COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 // The read is retried once on a fresh channel with the same wrapped parameters; a
                 // second failure is not caught here.
@@ -122,7 +122,7 @@ namespace KNmPrsruBD
 
                 return vResult;
             }
-            catch (TimeoutException te)
+            catch (TimeoutException)
             {
                 InicializaServer();
 
@@ -160,7 +160,7 @@ namespace KNmPrsruBD
             {
                 throw new COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
 
@@ -188,7 +188,7 @@ namespace KNmPrsruBD
             {
                 throw new COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
 
@@ -214,7 +214,7 @@ namespace KNmPrsruBD
             {
                 throw new COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
 
@@ -240,7 +240,7 @@ namespace KNmPrsruBD
             {
                 throw new COMException(fe.Message);
             }
-            catch (CommunicationException ce)
+            catch (CommunicationException)
             {
                 InicializaServer();
 
