@@ -88,7 +88,7 @@ namespace KNmPrsruBD
 
             // An object[] passes through as is; any other single value is wrapped in a one-element
             // array.
-            if ((Params is object[]) && !(Params is System.DBNull))
+            if (Params is object[])
                 arrServ = (object[])Params;
             else
             {
@@ -508,9 +508,7 @@ namespace KNmPrsruBD
             {
                 object[] arrServ = (object[])pDataIN;
 
-                int iValor = com.GenerarRMT(arrServ);
-
-                return iValor;
+                return com.GenerarRMT(arrServ);
             }
             catch (FaultException fe)
             {
@@ -581,16 +579,13 @@ namespace KNmPrsruBD
                 // reached the server before the connection dropped may therefore run twice.
                 InicializaServer();
 
-                object[] arrServ1, arrPut1;
-                int iValor1;
+                arrServ = (object[])pDataIN;
 
-                arrServ1 = (object[])pDataIN;
+                iValor = com.EjecutarSQL(arrServ, out arrPut, out pStError);
 
-                iValor1 = com.EjecutarSQL(arrServ1, out arrPut1, out pStError);
+                pDataOUT = arrPut;
 
-                pDataOUT = arrPut1;
-
-                return iValor1;
+                return iValor;
             }
             catch (TimeoutException te)
             {
