@@ -11,7 +11,7 @@ namespace KNmPrsruBD
     {
         /// <summary>
         /// Must be called before any other member, since it creates the service channel they all
-        /// use.
+        /// use; valueA is the application server's host name and valueB its port.
         /// </summary>
         void Set_Appserver(string valueA, string valueB);
 

@@ -3,17 +3,14 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Opens the session channel to the application server at net.tcp://{valueA}:{valueB}/, with
-    /// no transport security.
+    /// Opens the session channel to the application server at net.tcp://{host}:{port}/, with no
+    /// transport security.
     /// </summary>
     public class ServiceWrapper<T>
     {
-        /// <summary>
-        /// valueA is the server's host name and valueB its port.
-        /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + host + ":" + port + "/"));
 
             Channel = factory.CreateChannel();
         }
